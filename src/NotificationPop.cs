@@ -61,12 +61,18 @@ public class NotificationPop : MonoBehaviour
         CancelInvoke("Close");
         gameObject.SetActive (false);
     }
+    /// <summary>
+    /// Accepts the invite: an online match in the inviter's room.
+    /// </summary>
     public void yesClick()
     {
-
+        GameManager.privateRoomName = senderID;
+        GameManager.isMultiPlayer = true;
+        GameManager.isMultiPlayerAI = false;
+        Application.LoadLevel("InGame");
     }
     public void noClick()
     {
-
+        Close();
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Shows one screen at a time by turning its page object on and the other pages off. Awake sets the

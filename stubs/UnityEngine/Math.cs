@@ -98,6 +98,7 @@ namespace UnityEngine
 		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
 		public static float DeltaAngle(float from, float to) { float d = Repeat(to - from, 360); return d > 180 ? d - 360 : d; }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 	}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How a RotateObjectP target moves.
+/// </summary>
+public enum Typee
+{
+	Rotation,
+	Pendulum
+}
