@@ -181,6 +181,7 @@ public class PageHandler : MonoBehaviour
 		multiplayerPage.SetActive (true);
 		MultiPlayer._instance.characterSelectionPage.SetActive (true);
 		menuPage.SetActive(false);
+		storePage.SetActive(false);
 		}
 		else
 		{
