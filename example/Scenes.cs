@@ -182,7 +182,12 @@ public static class Scenes
 			GameObject level = Obj("Level" + n, null, false);
 			LevelData data = level.AddComponent<LevelData>();
 			AS_BulletHiter target = Target("Target", new Vector3(0, 0, 20), level);
-			if (n % 4 == 2) target.gameObject.AddComponent<RotateObject>().speed = 45;
+			if (n % 4 == 2)
+			{
+				RotateObject spin = target.gameObject.AddComponent<RotateObject>();
+				spin.axis = RotateObject.rotateAxis.Z;
+				spin.speed = 45;
+			}
 			if (n % 4 == 3)
 			{
 				RotateObjectP p = target.gameObject.AddComponent<RotateObjectP>();

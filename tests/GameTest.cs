@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -43,7 +44,8 @@ public abstract class GameTest : IDisposable
 
 	protected static GameObject Named(string name)
 	{
-		return Engine.Find("Transform").Find(t => t.gameObject.name == name)?.gameObject;
+		return Engine.Find("Transform").FindAll(t => t.gameObject.name == name)
+			.OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault()?.gameObject;
 	}
 
 	protected static GameManager Game { get { return GameManager._instance; } }
