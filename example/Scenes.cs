@@ -33,7 +33,8 @@ public static class Scenes
 
 	/// <summary>
 	/// Fills each unassigned public GameObject, Text, Image or Transform field with a blank placeholder
-	/// object named after the field, a child of the component's object; the hidden ones start inactive.
+	/// object named after the field, a child of the component's object; those whose names hold one of
+	/// the hidden words start inactive.
 	/// </summary>
 	static T Fill<T>(T c, params string[] hidden) where T : Component
 	{
@@ -46,7 +47,7 @@ public static class Scenes
 			else if (f.FieldType == typeof(Image)) f.SetValue(c, (go = Obj(f.Name, c.gameObject)).AddComponent<Image>());
 			else if (f.FieldType == typeof(Transform)) f.SetValue(c, (go = Obj(f.Name, c.gameObject)).transform);
 			else continue;
-			if (System.Array.IndexOf(hidden, f.Name) >= 0) go.SetActive(false);
+			if (System.Array.Exists(hidden, h => f.Name.Contains(h))) go.SetActive(false);
 		}
 		return c;
 	}
@@ -218,7 +219,7 @@ public static class Scenes
 		GameObject watchVideoPopUp = Obj("watchVideoPopUp", null, false);
 		watchVideoPopUp.AddComponent<PingPong>();
 		GameObject levelCompleteMultiPlayer = Obj("levelCompleteMultiPlayer", null, false);
-		Fill(levelCompleteMultiPlayer.AddComponent<MultiPlayerLevelComplete>());
+		Fill(levelCompleteMultiPlayer.AddComponent<MultiPlayerLevelComplete>(), "LossImg");
 		GameObject turnStrip = Obj("turnStrip");
 		Obj("TurnStripImage", turnStrip).AddComponent<Image>();
 		GameObject scoreStrip = Obj("scoreStrip");
@@ -250,7 +251,7 @@ public static class Scenes
 		gm.jungleSkyBox = new Material("JungleSky");
 		Fill(gm, "levelComplete", "levelFail", "prelevelFail", "pausePage", "multiPlayerLoadingImg", "greenTheme", "desertTheme",
 			"snowTheme", "jungleTheme", "greenThemeMultiPlayer", "desertThemeMultiPlayer", "snowThemeMultiPlayer", "shootOffObj1",
-			"shootOffObj2", "setDrawImg", "setCompleteWinImg_1", "setCompleteWinImg_2", "loadingImg");
+			"shootOffObj2", "setDrawImg", "WinImg", "LossImg", "loadingImg");
 		// Banners wait off-screen until a tween brings them in.
 		gm.headShotText.transform.localPosition = new Vector3(-1000, 0, 0);
 		gm.missStrip.transform.localPosition = new Vector3(0, 1000, 0);

@@ -40,6 +40,18 @@ public abstract class GameTest : IDisposable
 		foreach (string line in lines) Program.Execute(line, output);
 	}
 
+	/// <summary>Frames in real time, for what comes over the network, until done or a time-out fails the test.</summary>
+	protected void Until(Func<bool> done, double seconds = 20)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!done())
+		{
+			Assert.True(DateTime.Now < end, "timed out");
+			System.Threading.Thread.Sleep(10);
+			Engine.Frame(1f / 30);
+		}
+	}
+
 	protected static T Find<T>() where T : Component { return Engine.Find<T>(); }
 
 	protected static GameObject Named(string name)
