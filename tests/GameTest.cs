@@ -27,7 +27,7 @@ public abstract class GameTest : IDisposable
 		Scenes.Register();
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Assert.Empty(Engine.Errors);
 		PhotonNetwork.Disconnect();
