@@ -13,6 +13,10 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
+	// The player's own run keeps to the clock in an online match, so the other player's messages come in
+	// between frames as they would in a real game.
+	static bool paced;
+
 	public static void Main(string[] args)
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
@@ -24,6 +28,7 @@ public static class Program
 			Console.WriteLine("Photon relay on 127.0.0.1:" + relay.Port);
 			Thread.Sleep(Timeout.Infinite);
 		}
+		paced = true;
 		Console.WriteLine("Commands: wait S | press X Y | move X Y | release | click TYPE METHOD [ARGS] | load SCENE | show | prefs");
 		Run(Console.In, Console.Out);
 	}
@@ -47,7 +52,7 @@ public static class Program
 		if (words.Length == 0) return;
 		switch (words[0])
 		{
-			case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+			case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 			case "press": Engine.Press(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 			case "move": Engine.Move(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 			case "release": Engine.Release(); break;
@@ -61,6 +66,16 @@ public static class Program
 				foreach (var pref in PlayerPrefs.Values) output.WriteLine(pref.Key + " = " + pref.Value);
 				break;
 			default: output.WriteLine("Unknown command: " + words[0]); break;
+		}
+	}
+
+	static void Wait(float seconds)
+	{
+		if (!paced || !GameManager.isMultiPlayer) { Engine.Run(seconds); return; }
+		for (int n = (int)Math.Round(seconds * 30); n > 0; n--)
+		{
+			Thread.Sleep(33);
+			Engine.Frame(1f / 30);
 		}
 	}
 
