@@ -79,10 +79,13 @@ public static class Scenes
 		Obj("AdManager").AddComponent<AdManager>();
 		Fill(Obj("NotificationPop").AddComponent<NotificationPop>());
 
+		// Every page but the menu starts hidden. The scripts read before their page first opens sit on
+		// an object that stays active, so they wake at once; their placeholders belong to the page.
 		GameObject menu = Obj("MenuPage");
-		GameObject upgrade = Obj("UpgradePage");
-		upgrade.AddComponent<Upgrade>();
-		GameObject levels = Obj("LevelSelectionPage");
+		GameObject pageScripts = Obj("PageScripts");
+		pageScripts.AddComponent<Upgrade>();
+		GameObject upgrade = Obj("UpgradePage", null, false);
+		GameObject levels = Obj("LevelSelectionPage", null, false);
 		LevelSelection selection = levels.AddComponent<LevelSelection>();
 		GameObject info = Obj("LevelInfoPopup", levels, false);
 		ClearRewards rewards = info.AddComponent<ClearRewards>();
@@ -91,8 +94,8 @@ public static class Scenes
 		Fill(rewards);
 		selection.levelInfoPopup = info;
 
-		GameObject store = Obj("StorePage");
-		GameObject settings = Obj("SettingsPage");
+		GameObject store = Obj("StorePage", null, false);
+		GameObject settings = Obj("SettingsPage", null, false);
 		GameObject cam = Obj("SettingsCamera", settings);
 		cam.AddComponent<Camera>();
 		Camrotate rotate = cam.AddComponent<Camrotate>();
@@ -100,9 +103,10 @@ public static class Scenes
 		rotate.Camweapon.AddComponent<Camera>();
 		rotate.RotationText = Obj("RotationText", settings).AddComponent<Text>();
 
-		GameObject multi = Obj("MultiplayerPage");
-		Fill(multi.AddComponent<MultiPlayer>(), "characterSelectionPage");
-		Fill(multi.AddComponent<AvatarSelection>());
+		GameObject multi = Obj("MultiplayerPage", null, false);
+		Fill(pageScripts.AddComponent<MultiPlayer>(), "characterSelectionPage");
+		Fill(pageScripts.AddComponent<AvatarSelection>());
+		while (pageScripts.transform.childCount > 0) pageScripts.transform.GetChild(0).SetParent(multi.transform);
 
 		PageHandler pages = Obj("PageHandler").AddComponent<PageHandler>();
 		pages.menuPage = menu;

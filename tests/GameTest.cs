@@ -62,6 +62,13 @@ public abstract class GameTest : IDisposable
 
 	protected static GameManager Game { get { return GameManager._instance; } }
 
+	/// <summary>The menu's pages that show.</summary>
+	protected static GameObject[] ShownPages()
+	{
+		PageHandler p = Find<PageHandler>();
+		return new[] { p.menuPage, p.upgradePage, p.levelSelectionPage, p.storePage, p.settingsPages, p.multiplayerPage }.Where(g => g.activeSelf).ToArray();
+	}
+
 	/// <summary>From the menu into level n with the first gun, the camera settled.</summary>
 	protected void PlayLevel(int level)
 	{

@@ -223,6 +223,6 @@ public class LevelTests : GameTest
 
 		PlayLevel(1);
 		Do("click GameManager GameRestart");
-		Assert.True(Find<PageHandler>().upgradePage.activeSelf);
+		Assert.Equal(new[] { Find<PageHandler>().upgradePage }, ShownPages());
 	}
 }

@@ -46,7 +46,7 @@ public class MatchTests : GameTest
 		Do("click MultiPlayerLevelComplete shareToggleClick");
 		Assert.False(result.shareToggleTickimg.activeSelf);
 		Do("click GameManager Home");
-		Assert.True(Find<PageHandler>().multiplayerPage.activeSelf);
+		Assert.Equal(new[] { Find<PageHandler>().multiplayerPage }, ShownPages());
 		Assert.False(MultiPlayer._instance.characterSelectionPage.activeSelf);
 	}
 
