@@ -44,8 +44,8 @@ public class CamRotateNew : MonoBehaviour {
 			Destroy(gameObject.GetComponent<Camrotate>());
 		}
 		
-		xAngle = this.transform.localRotation.x;
-		yAngle = this.transform.localRotation.y;   
+		xAngle = this.transform.localEulerAngles.y;
+		yAngle = this.transform.localEulerAngles.x;   
 		transform.rotation = Quaternion.Euler(yAngle, xAngle, 0);
 		
 		Input.multiTouchEnabled = true;

@@ -251,7 +251,6 @@ public class GameManager : MonoBehaviour
                     multiplayerLvlNo = 0;
                 }
                 isMultiPlayerLvlSelected = true;
-                multiplayerLvlNo = 0;
                 multiPlayerLevels[multiplayerLvlNo].SetActive(true);
                 player1GunIndex = PlayerPrefs.GetInt("SelectedGun", 0);
                 // Random.Range with ints excludes the upper bound, so any gun in the array can be

@@ -30,6 +30,8 @@ public class NotificationPop : MonoBehaviour
 
     public void OpenFrndRequestPop(string senderName, string senderPuid, string fbID) //open when request coming
     {
+        // A timed close left from an earlier message must not hide this one.
+        CancelInvoke ("Close");
         FrndRequestPop.SetActive (true);
         FrndRequestInfoPop.SetActive (false);
         reqDescTxt.text = senderName + " invited to play";
@@ -41,6 +43,8 @@ public class NotificationPop : MonoBehaviour
 
     public void OpenFrndInfoPop(string msg, bool autoClose )
     {
+        // A timed close left from an earlier message must not hide this one.
+        CancelInvoke ("Close");
         Debug.Log("Open FrndInfoPop msg="+msg);
         FrndRequestPop.SetActive (false);
         FrndRequestInfoPop.SetActive (true);

@@ -21,6 +21,10 @@ public class InviteTests : GameTest
 		Do("click NotificationPop OpenFrndInfoPop Hello true", "click NotificationPop Close", "click NotificationPop OpenFrndInfoPop Again false", "wait 2.1");
 		Assert.True(pop.gameObject.activeSelf);
 		Assert.True(pop.closeBtn.activeSelf);
+		Do("click NotificationPop OpenFrndInfoPop Hello true", "wait 1", "click NotificationPop OpenFrndInfoPop Stay false", "wait 1.5");
+		Assert.True(pop.gameObject.activeSelf);
+		Do("click NotificationPop OpenFrndInfoPop Hello true", "wait 1", "click NotificationPop OpenFrndRequestPop Bob room7 fb7", "wait 1.5");
+		Assert.True(pop.FrndRequestPop.activeSelf && pop.gameObject.activeSelf);
 
 		Do("click NotificationPop OpenFrndRequestPop Bob room7 fb7");
 		Assert.Equal("Bob invited to play", pop.reqDescTxt.text);

@@ -48,6 +48,8 @@ public class MatchTests : GameTest
 		Do("click GameManager Home");
 		Assert.Equal(new[] { Find<PageHandler>().multiplayerPage }, ShownPages());
 		Assert.False(MultiPlayer._instance.characterSelectionPage.activeSelf);
+		Do("click MultiPlayer PlayWithAI 0", "wait 0.1");
+		Assert.True(Game.multiPlayerLevels[1].activeSelf && !Game.multiPlayerLevels[0].activeSelf);
 	}
 
 	/// <summary>Four shots a set, the player on turn 0 and the computer on turn 1.</summary>
