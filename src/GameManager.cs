@@ -363,42 +363,23 @@ public class GameManager : MonoBehaviour
             watchVideoPopUp.SetActive(false);
         }
 
-        int temp = 1;
-       
-        showWatchVideoPopUp = temp == 1 ? true : false;
+        showWatchVideoPopUp = true;
 
-        if (temp == 1)
+        if (testing)
         {
-            if (testing)
-            {
-                currentFOV = upgradeCamFOV[testingGun - 1];
-            }
-            else
-            {
-                currentFOV = upgradeCamFOV[Upgrade._instance.gunIndex];
-            }
-
-
-            Debug.Log("Current fov :" + currentFOV);
-            // A watched video lowers the gun's preset field of view by 15, for example 40 becomes
-            // 25.
-            GunController._instance.cameraFOV = (currentFOV - 15);
-            watchVideoPopUp.SetActive(false);
+            currentFOV = upgradeCamFOV[testingGun - 1];
         }
         else
         {
-            if (testing)
-            {
-                GunController._instance.cameraFOV = upgradeCamFOV[testingGun - 1];
-            }
-            else
-            {
-                GunController._instance.cameraFOV = upgradeCamFOV[Upgrade._instance.gunIndex];
-            }
-
-            Debug.LogError("fov is :" + upgradeCamFOV[testingGun - 1]);
+            currentFOV = upgradeCamFOV[Upgrade._instance.gunIndex];
         }
 
+
+        Debug.Log("Current fov :" + currentFOV);
+        // A watched video lowers the gun's preset field of view by 15, for example 40 becomes
+        // 25.
+        GunController._instance.cameraFOV = (currentFOV - 15);
+        watchVideoPopUp.SetActive(false);
     }
     public void WatchVideoButtonClick()
     {
